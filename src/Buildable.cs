@@ -79,7 +79,15 @@ namespace Planetbase
 		public ResourceAmounts getPredictedPendingConstructionCosts( Character excludecharacter )
 		{
 			// Requires mPendingConstructionCosts to be set, which happens only after placement.
-			ResourceAmounts predictedAmounts = mPendingConstructionCosts.clone();
+			return predictAmounts( mPendingConstructionCosts.clone(), excludecharacter );
+		}
+
+		/// <summary>
+		/// Takes from the given amounts what the characters targeting this, other than
+		/// excludecharacter, carry or fetch.
+		/// </summary>
+		protected ResourceAmounts predictAmounts( ResourceAmounts predictedAmounts, Character excludecharacter )
+		{
 			for ( int i = 0; i < mTargeters.Count; ++i )
 			{
 				Selectable targeter = mTargeters[i];
@@ -439,6 +447,28 @@ namespace Planetbase
 			ConstructionComponent.findConstructionAwaitingMaterials( character, awaitingBuildables );
 
 			return awaitingBuildables.Values;
+		}
+
+		/// <summary>
+		/// Adds the buildables awaiting materials, or only those still needing resourceType where it
+		/// is given, keyed by their distance from the character.
+		/// </summary>
+		protected static void addAwaitingMaterials( IEnumerable<Buildable> buildables, Character character, ResourceType resourceType, SortedList<float, Buildable> awaitingBuildables )
+		{
+			foreach ( Buildable buildable in buildables )
+			{
+				if ( buildable.isAwaitingMaterials() && ( resourceType == null || buildable.getPredictedPendingConstructionCosts( character ).containsResourceType( resourceType ) ) )
+				{
+					awaitingBuildables.Add( ( buildable.getPosition() - character.getPosition() ).magnitude, buildable );
+				}
+			}
+		}
+
+		protected static Buildable findNearestAwaitingMaterials( IEnumerable<Buildable> buildables, Character character, ResourceType resourceType )
+		{
+			SortedList<float, Buildable> awaitingBuildables = new SortedList<float, Buildable>( new DuplicateKeyComparer<float>() );
+			addAwaitingMaterials( buildables, character, resourceType, awaitingBuildables );
+			return awaitingBuildables.Count > 0 ? awaitingBuildables.Values[0] : null;
 		}
 
 

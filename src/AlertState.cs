@@ -1,0 +1,9 @@
+namespace Planetbase
+{
+	public enum AlertState
+	{
+		NoAlert,
+		YellowAlert,
+		RedAlert
+	}
+}

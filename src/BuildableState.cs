@@ -1,0 +1,10 @@
+namespace Planetbase
+{
+	public enum BuildableState
+	{
+		Placing,
+		Placed,
+		Building,
+		Built
+	}
+}

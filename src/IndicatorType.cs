@@ -1,0 +1,7 @@
+namespace Planetbase
+{
+	public enum IndicatorType
+	{
+		Progress
+	}
+}

@@ -1,0 +1,6 @@
+namespace Planetbase
+{
+	public abstract class ResourceType
+	{
+	}
+}

@@ -1,0 +1,14 @@
+namespace Planetbase
+{
+	public struct Vector2i
+	{
+		public int x;
+		public int y;
+
+		public Vector2i( int x, int y )
+		{
+			this.x = x;
+			this.y = y;
+		}
+	}
+}
