@@ -253,7 +253,7 @@ namespace Planetbase
 			if ( isBuilt() )
 			{
 				// Return about 2/3 of resources used to construct the station
-				ResourceAmounts amounts = calculateCost();
+				ResourceAmounts amounts = calculateCost().clone();
 				foreach ( ResourceAmount resourceAmount in amounts )
 				{
 					// Rounds 66.6% per resource, e.g. 5 becomes 3 and 1 becomes 1.

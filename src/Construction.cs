@@ -25,7 +25,7 @@ namespace Planetbase
 
 		override public ResourceAmounts calculateCost()
 		{
-			return mCost.clone();
+			return mCost;
 		}
 
 		static public Buildable findConstructionAwaitingMaterials( Character character, ResourceType resourceType )

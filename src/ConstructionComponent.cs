@@ -30,7 +30,7 @@ namespace Planetbase
 
 		override public ResourceAmounts calculateCost()
 		{
-			return mCost.clone();
+			return mCost;
 		}
 
 		override public Location getBuildLocation()

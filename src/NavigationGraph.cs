@@ -140,9 +140,7 @@ namespace Planetbase
 								NavigationNode.link( node, previousNode );
 							}
 
-							// The check is x > 1 rather than x > 0, so the node at x == 1 gets no
-							// back-left diagonal.
-							if ( x > 1 )
+							if ( x > 0 )
 							{
 								NavigationNode previousDiagonalNode = nodes[nodes.Count - NodeCount - 1];
 								if ( previousDiagonalNode.isActive() )

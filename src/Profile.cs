@@ -20,14 +20,14 @@ namespace Planetbase
 		{
 			try
 			{
-				XmlNode rootNode = Serialization.beginLoad(Profile.ProfilePath);
 				// One milestone set per planet, sized from the planet list, so indexes match
-				// planet order even when no file exists.
+				// planet order even when no file exists or it can't be read.
 				this.mPlanetMilestones = new HashSet<Milestone>[TypeList<Planet, PlanetList>.get().Count];
 				for (int i = 0; i < this.mPlanetMilestones.Length; i++)
 				{
 					this.mPlanetMilestones[i] = new HashSet<Milestone>();
 				}
+				XmlNode rootNode = Serialization.beginLoad(Profile.ProfilePath);
 				// A null root means no profile file yet; the empty sets and false tutorial flags
 				// stand.
 				if (rootNode != null)

@@ -64,12 +64,15 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
-	public void CorruptProfileIsReportedWithItsPath()
+	public void CorruptProfileIsReportedWithItsPathAndMilestonesStillWork()
 	{
 		writeFile( "Profile/profile.sav", "<profile><completion>" );
-		Singleton<Profile>.getInstance().load();
+		Profile profile = Singleton<Profile>.getInstance();
+		profile.load();
 		Assert.Contains( "Profile/profile.sav", ErrorManager.getErrorMessage() );
 		Assert.Contains( "corrupt", ErrorManager.getErrorMessage() );
+		profile.addPlanetMilestone( 1, TypeList<Milestone, MilestoneList>.find<FirstHarvest>() );
+		Assert.Equal( 1, profile.getTotalMilestoneCount() );
 	}
 
 	[Fact]
