@@ -28,7 +28,7 @@ namespace Planetbase
 			if (Singleton<T>.mInstance != null)
 			{
 				Singleton<T>.mInstance.destroy();
-				Singleton<T>.mInstance = (T)((object)null);
+				Singleton<T>.mInstance = null;
 			}
 		}
 	}
