@@ -111,14 +111,7 @@ namespace Planetbase
 			}
 			catch (Exception ex)
 			{
-				ErrorManager.setErrorMessage(string.Concat(new string[]
-				{
-					"Could not load settings: ",
-					Profile.SettingsPath,
-					"\n",
-					ex.Message,
-					"\nFile is probably corrupt, try deleting it."
-				}));
+				ErrorManager.setErrorMessage("Could not load settings: " + Profile.SettingsPath + "\n" + ex.Message + "\nFile is probably corrupt, try deleting it.");
 			}
 		}
 
@@ -265,7 +258,7 @@ namespace Planetbase
 		public float getMusicVolumeNormalized()
 		{
 			// Volume is on a 0 to 10 scale; the default 8 gives 0.8.
-			return (float)this.mMusicVolumeSetting * 0.1f;
+			return this.mMusicVolumeSetting * 0.1f;
 		}
 
 		public int getSfxVolumeSetting()
@@ -275,7 +268,7 @@ namespace Planetbase
 
 		public float getSfxVolumeNormalized()
 		{
-			return (float)this.mSfxVolumeSetting * 0.1f;
+			return this.mSfxVolumeSetting * 0.1f;
 		}
 
 		public string getLanguage()
