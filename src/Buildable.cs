@@ -412,9 +412,7 @@ namespace Planetbase
 			else if ( awaitingConstruction != null && awaitingComponent != null )
 			{
 				// Return the closer one
-				float distanceToConstruction;
-				Vector3 directionToConstruction = awaitingConstruction.getPosition() - character.getPosition();
-				distanceToConstruction = directionToConstruction.magnitude;
+				float distanceToConstruction = ( awaitingConstruction.getPosition() - character.getPosition() ).magnitude;
 				float distanceToComponent = ( awaitingComponent.getPosition() - character.getPosition() ).magnitude;
 
 				// Add a bias to the distance of the item in the other location, to make it a little more likely that they will pick items where they are
@@ -435,8 +433,8 @@ namespace Planetbase
 		static public IList<Buildable> findAwaitingMaterials( Character character )
 		{
 			// Create a sorted list based on distance
-			System.Collections.Generic.SortedList<float, Buildable> awaitingBuildables =
-				new System.Collections.Generic.SortedList<float, Buildable>( new DuplicateKeyComparer<float>() );
+			SortedList<float, Buildable> awaitingBuildables =
+				new SortedList<float, Buildable>( new DuplicateKeyComparer<float>() );
 
 			
 			if ( Singleton<SecurityManager>.getInstance().isGoingOutsideAllowed() )
