@@ -191,7 +191,7 @@ namespace Planetbase
 		}
 
 		// Removes a node from the graph
-		public void removeMode( NavigationNode node )
+		public void removeNode( NavigationNode node )
 		{
 			node.destroy();
 			getCell( getCellIndices( node.getPosition() ) ).remove( node );
